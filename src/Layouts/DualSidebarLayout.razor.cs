@@ -268,6 +268,9 @@ public class DualSidebarLayout : KomLayoutBase, IAsyncDisposable
             // The reference is disposed even when the JS call fails, so the .NET object is
             // released from the interop tracking.
             _dotNetRef?.Dispose();
+            // The renderer calls only DisposeAsync on a component that has it, so the
+            // LocationChanged subscription ends here too.
+            Dispose();
         }
     }
 

@@ -14,6 +14,8 @@ using ValdeRa.SufiAbp.UI.Navigation;
 using ValdeRa.SufiAbp.UI.Toolbars;
 
 var builder = WebApplication.CreateBuilder(args);
+// Serves the theme's and the stand-ins' _content/ files from the build, in any environment.
+builder.WebHost.UseStaticWebAssets();
 
 builder.Services.AddRazorComponents().AddInteractiveServerComponents();
 builder.Services.AddSufiAbpStandIns();

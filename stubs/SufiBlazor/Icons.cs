@@ -10,15 +10,15 @@ public static class SufiIcons
         ["chevron-down"] = "▾",
         ["home"] = "⌂",
         ["grid"] = "▦",
-        ["user"] = "👤",
+        ["user"] = "☺",
         ["log-out"] = "⇥",
         ["menu"] = "☰",
         ["more"] = "⋯",
-        ["thumbtack"] = "📌",
+        ["thumbtack"] = "⚲",
         ["unpin"] = "✕",
-        ["lock"] = "🔒",
+        ["lock"] = "⚑",
         ["settings"] = "⚙",
-        ["bell"] = "🔔",
+        ["bell"] = "✉",
     };
 
     /// <summary>

@@ -25,7 +25,7 @@ public abstract class KomTestContext : BunitContext
             Items =
             {
                 new ApplicationMenuItem("Home", "Home", "/"),
-                new ApplicationMenuItem("Identity", "Identity")
+                new ApplicationMenuItem("Identity", "Identity", "/identity")
                 {
                     Icon = "lock",
                     Items =

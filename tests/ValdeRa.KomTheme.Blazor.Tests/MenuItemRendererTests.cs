@@ -26,7 +26,7 @@ public class MenuItemRendererTests : KomTestContext
             .Add(r => r.MaxLevel, maxLevel));
 
     [Fact]
-    public void Nested_groups_expand_and_collapse_through_the_script_and_leaves_are_active_on_an_exact_match()
+    public async Task Nested_groups_expand_and_collapse_through_the_script_and_leaves_are_active_on_an_exact_match()
     {
         var module = JSInterop.SetupModule(ModulePath);
         NavigateTo("/admin/users");
@@ -52,7 +52,7 @@ public class MenuItemRendererTests : KomTestContext
         NavigateTo("/admin/users/1");
         Assert.Empty(cut.FindAll("a.active"));
 
-        DisposeComponentsAsync().GetAwaiter().GetResult();
+        await DisposeComponentsAsync();
         Assert.Equal(2, module.Invocations["unregisterMenuItem"].Count);
     }
 

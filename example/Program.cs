@@ -21,8 +21,7 @@ builder.Services.AddRazorComponents().AddInteractiveServerComponents();
 builder.Services.AddSufiAbpStandIns();
 builder.Services.AddKomThemeBlazor();
 builder.Services.AddScoped<IBrandingProvider, ExampleBrandingProvider>();
-builder.Services.AddAuthentication(CookieAuthenticationDefaults.AuthenticationScheme)
-    .AddCookie(options => options.LoginPath = "/Account/Login");
+builder.Services.AddAuthentication(CookieAuthenticationDefaults.AuthenticationScheme).AddCookie();
 builder.Services.AddAuthorization();
 builder.Services.AddCascadingAuthenticationState();
 // The authorization middleware lets every request through: the theme's router decides, for full

@@ -19,8 +19,8 @@ namespace ValdeRa.KomTheme.Blazor.Layouts;
 public abstract class KomLayoutBase : LayoutComponentBase, IDisposable
 {
     [Inject] protected NavigationManager NavigationManager { get; set; } = default!;
-    [Inject] protected IMenuManager MenuManager { get; set; } = default!;
-    [Inject] protected IToolbarManager ToolbarManager { get; set; } = default!;
+    [Inject] private IMenuManager MenuManager { get; set; } = default!;
+    [Inject] private IToolbarManager ToolbarManager { get; set; } = default!;
     [Inject] protected PageLayout PageLayout { get; set; } = default!;
     [Inject] protected IBrandingProvider BrandingProvider { get; set; } = default!;
     [Inject] protected IOptions<KomThemeBlazorOptions> BlazorOptions { get; set; } = default!;

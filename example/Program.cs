@@ -40,7 +40,7 @@ builder.Services.AddSingleton(new ApplicationMenu("Main")
             {
                 new ApplicationMenuItem("Layouts.TopMenu", "Top menu", "/top-menu"),
                 new ApplicationMenuItem("Layouts.DualSidebar", "Dual sidebar", "/dual-sidebar") { Icon = "grid" },
-                new ApplicationMenuItem("Layouts.Empty", "Empty", "~/empty"),
+                new ApplicationMenuItem("Layouts.Empty", "Empty", "/empty"),
             },
         },
         new ApplicationMenuItem("Security", "Security")

@@ -217,9 +217,9 @@ public class DualSidebarLayout : KomLayoutBase, IAsyncDisposable
         {
             try
             {
-                // A DotNetObjectReference is created on each attempt. The one from the last
-                // attempt is the one disposed in DisposeAsync.
-                _dotNetRef = DotNetObjectReference.Create(this);
+                // The DotNetObjectReference is created once and reused by retries; DisposeAsync
+                // disposes it.
+                _dotNetRef ??= DotNetObjectReference.Create(this);
                 // The JS side receives the breakpoint, 768, and the listener id. It returns
                 // whether the viewport is currently mobile, and later calls
                 // OnViewportBreakpointChanged when that state flips.
@@ -531,7 +531,7 @@ public class DualSidebarLayout : KomLayoutBase, IAsyncDisposable
                                     __builder6.OpenComponent<MenuItemRenderer>(82);
                                     __builder6.AddComponentParameter(83, "MenuItem", item);
                                     __builder6.AddComponentParameter(84, "Level", 0);
-                                    __builder6.AddComponentParameter(85, "GroupStartsCollapsed", !_selectedMenuItem.IsCollapsed);
+                                    __builder6.AddComponentParameter(85, "GroupStartsCollapsed", _selectedMenuItem.IsCollapsed);
                                     // Keying by Name lets the renderer keep each
                                     // MenuItemRenderer's expanded state when the selected section
                                     // changes or items are reordered.

@@ -27,6 +27,8 @@ public class SideMenuLayout : KomLayoutBase
         {
             __builder2.OpenComponent<KomAppShell>(4);
             __builder2.AddComponentParameter(5, "SidebarCollapsed", _sidebarCollapsed);
+            // On a narrow screen the sidebar shows only while the menu button has opened it.
+            __builder2.AddComponentParameter(31, "Class", _mobileSidebarOpen ? "kom-app-shell--mobile-sidebar-open" : null);
             // Only stores the new value; the re-render after this callback passes it back to the
             // shell, keeping the collapsed state two-way bound.
             __builder2.AddComponentParameter(6, "SidebarCollapsedChanged", EventCallback.Factory.Create<bool>(this, OnSidebarCollapsedChanged));
@@ -34,8 +36,7 @@ public class SideMenuLayout : KomLayoutBase
             {
                 __builder3.OpenComponent<KomTopBar>(8);
                 __builder3.AddComponentParameter(9, "ShowMenuButton", true);
-                // Flips _mobileSidebarOpen, but the value is never handed to any component here,
-                // so the open state lives only in this field.
+                // Flips _mobileSidebarOpen, which opens and closes the sidebar on a narrow screen.
                 __builder3.AddComponentParameter(10, "OnMenuClick", EventCallback.Factory.Create(this, ToggleMobileSidebar));
                 // Passed through so the top bar can re-render when the layout content changes.
                 __builder3.AddComponentParameter(11, "ContentVersion", LayoutContentVersion);
@@ -139,10 +140,8 @@ public class SideMenuLayout : KomLayoutBase
                         {
                             __builder5.OpenComponent<MenuItemRenderer>(2);
                             __builder5.AddComponentParameter(3, "MenuItem", item);
-                            // The parameter is the inverse of IsCollapsed: an item marked
-                            // collapsed starts expanded, and one marked not collapsed starts
-                            // collapsed.
-                            __builder5.AddComponentParameter(4, "GroupStartsCollapsed", !item.IsCollapsed);
+                            // An item marked collapsed starts collapsed.
+                            __builder5.AddComponentParameter(4, "GroupStartsCollapsed", item.IsCollapsed);
                             // The key keeps each renderer's state with its item when items are
                             // added or removed; item names must be unique among siblings, or the
                             // render fails with a duplicate key.

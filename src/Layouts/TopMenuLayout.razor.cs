@@ -284,9 +284,7 @@ public class TopMenuLayout : KomLayoutBase
                 {
                     menuContent.OpenComponent<MenuItemRenderer>(76);
                     menuContent.AddComponentParameter(77, "MenuItem", menuItem);
-                    // This passes the negation of IsCollapsed as GroupStartsCollapsed. Check what
-                    // MenuItemRenderer expects before changing either side.
-                    menuContent.AddComponentParameter(78, "GroupStartsCollapsed", !menuItem.IsCollapsed);
+                    menuContent.AddComponentParameter(78, "GroupStartsCollapsed", menuItem.IsCollapsed);
                     menuContent.CloseComponent();
                 }
             }));

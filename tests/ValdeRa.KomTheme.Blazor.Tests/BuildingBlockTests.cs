@@ -51,7 +51,7 @@ public class BuildingBlockTests : BunitContext
                 b.CloseComponent();
             }));
         shell.Find(".kom-sidebar__toggle").Click();
-        Assert.NotNull(shell.Find(".kom-sidebar--collapsed"));
+        Assert.NotNull(shell.Find(".kom-app-shell--sidebar-collapsed .kom-app-shell__sidebar--collapsed .kom-sidebar--collapsed"));
         Assert.True(shell.Instance.IsSidebarCollapsed);
         Assert.Equal([true], shellCollapsed);
         // The parent binds SidebarCollapsed back, as SideMenuLayout does.
@@ -79,6 +79,7 @@ public class BuildingBlockTests : BunitContext
 
         // After each toggle the parent binds Pinned back.
         cut.InvokeAsync(() => cut.Instance.TogglePinAsync());
+        Assert.NotNull(cut.Find(".kom-dual-sidebar--pinned " + Visible));
         cut.Render(p => p.Add(s => s.Pinned, true));
         Assert.Equal([true], pinned);
         cut.Find(".kom-dual-sidebar").MouseLeave();

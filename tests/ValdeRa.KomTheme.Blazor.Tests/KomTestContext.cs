@@ -36,6 +36,7 @@ public abstract class KomTestContext : BunitContext
                 },
                 new ApplicationMenuItem("IdentityServer", "Identity server")
                 {
+                    IsCollapsed = true,
                     Items = { new ApplicationMenuItem("IdentityServer.Clients", "Clients", "/identityserver/clients") },
                 },
             },

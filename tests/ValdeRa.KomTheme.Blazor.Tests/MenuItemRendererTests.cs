@@ -48,6 +48,9 @@ public class MenuItemRendererTests : KomTestContext
 
         cut.Find(".kom-menu-item__header").Click();
         Assert.Empty(cut.FindAll(".kom-menu-item--row.kom-menu-item--expanded"));
+        // A parent re-render keeps the user's choice.
+        cut.Render();
+        Assert.Empty(cut.FindAll(".kom-menu-item--row.kom-menu-item--expanded"));
 
         NavigateTo("/admin/users/1");
         Assert.Empty(cut.FindAll("a.active"));

@@ -29,6 +29,7 @@ public class SideMenuLayoutTests : KomTestContext
         Assert.NotNull(cut.Find(".kom-topbar-page-actions #action"));
         Assert.NotNull(cut.Find(".kom-topbar-toolbar .bell"));
         Assert.Equal(3, cut.FindAll(".kom-sidebar__nav .sb-nav-menu > .kom-menu-item").Count);
+        Assert.Equal(["Identity"], cut.FindAll(".kom-menu-item--expanded .kom-menu-item__text").Select(s => s.TextContent));
         Assert.Equal(["Body.First", "Body.Last"], cut.FindComponents<SufiAbpLayoutHook>().Select(h => h.Instance.Name));
         Assert.NotNull(cut.Find(".kom-content-body #body"));
         Assert.Contains("Powered with love", cut.Find(".kom-footer").TextContent);
@@ -37,6 +38,11 @@ public class SideMenuLayoutTests : KomTestContext
         Assert.NotNull(cut.Find(".kom-app-shell__sidebar--collapsed .kom-sidebar--collapsed"));
         cut.Find(".kom-sidebar__toggle").Click();
         Assert.Empty(cut.FindAll(".kom-app-shell__sidebar--collapsed"));
+
+        cut.Find(".kom-topbar__menu-button").Click();
+        Assert.NotNull(cut.Find(".kom-app-shell--mobile-sidebar-open"));
+        cut.Find(".kom-topbar__menu-button").Click();
+        Assert.Empty(cut.FindAll(".kom-app-shell--mobile-sidebar-open"));
     }
 
     [Fact]

@@ -35,6 +35,7 @@ public class TopMenuLayoutTests : KomTestContext
         cut.Find(".kom-topbar__menu-button").Click();
         Assert.Contains("Menu", cut.Find(".sb-drawer__header").TextContent);
         Assert.Equal(3, cut.FindAll(".sb-drawer .kom-menu-item--row").Count);
+        Assert.Equal(["Identity"], cut.FindAll(".sb-drawer .kom-menu-item--expanded .kom-menu-item__text").Select(s => s.TextContent));
         cut.Find(".sb-drawer__close").Click();
         Assert.Empty(cut.FindAll(".sb-drawer"));
     }

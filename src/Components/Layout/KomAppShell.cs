@@ -172,6 +172,7 @@ public class KomAppShell : ComponentBase
     public async Task ToggleSidebarAsync()
     {
         _sidebarCollapsed = !_sidebarCollapsed;
+        StateHasChanged();
         await SidebarCollapsedChanged.InvokeAsync(_sidebarCollapsed);
     }
 

@@ -122,6 +122,7 @@ public class KomDualSidebar : ComponentBase
         // Unpinning also clears the hover expansion, so the panel closes at once even if the
         // pointer is still over the sidebar.
         _isExpanded = _isPinned;
+        StateHasChanged();
         await PinnedChanged.InvokeAsync(_isPinned);
     }
 

@@ -21,6 +21,7 @@ public class MenuItemRenderer : ComponentBase, IAsyncDisposable
     private ElementReference _submenuRef;
     private bool _isExpanded;
     private bool _isInitialized;
+    private bool _initialStateSet;
     private string? _menuId;
     private string? _parentMenuId;
 
@@ -196,12 +197,16 @@ public class MenuItemRenderer : ComponentBase, IAsyncDisposable
     }
 
     /// <summary>
-    /// This runs on every parameter update, so a parent re-render resets a user-toggled group back
-    /// to its default: collapsed when GroupStartsCollapsed, expanded at level 0. Nested groups
-    /// without GroupStartsCollapsed keep their current state.
+    /// The initial state is set on the first parameter update only: collapsed when
+    /// GroupStartsCollapsed, expanded at level 0. A parent re-render keeps a user-toggled group as
+    /// it is.
     /// </summary>
     protected override void OnParametersSet()
     {
+        if (_initialStateSet)
+            return;
+        _initialStateSet = true;
+
         // Set initial expansion state
         if (GroupStartsCollapsed && MenuItem.Items.Any())
         {

@@ -20,8 +20,6 @@ public class RoutingTests : KomTestContext
         return Render<App>(p => p.Add(a => a.AdditionalAssemblies, [typeof(OpenPage).Assembly]));
     }
 
-    private string CurrentUri => Services.GetRequiredService<NavigationManager>().Uri;
-
     [Theory]
     [InlineData("/open", "OpenPage", "kom-app-shell")]
     [InlineData("/top", "TopPage", "kom-page-header-bar")]

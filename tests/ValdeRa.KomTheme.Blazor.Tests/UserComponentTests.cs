@@ -10,8 +10,6 @@ namespace ValdeRa.KomTheme.Blazor.Tests;
 
 public class UserComponentTests : KomTestContext
 {
-    private string CurrentUri => Services.GetRequiredService<NavigationManager>().Uri;
-
     private void SignIn(string userName, string? email = null)
     {
         Auth.SetAuthorized(userName);

@@ -1,6 +1,5 @@
 using System.Security.Claims;
 using Bunit;
-using Microsoft.AspNetCore.Components;
 using Microsoft.Extensions.DependencyInjection;
 using ValdeRa.KomTheme.Blazor.Components.User;
 using ValdeRa.SufiAbp.UI.Navigation;
